@@ -1,0 +1,6 @@
+using System.Windows;
+
+namespace Calleren.Tasks {
+    public partial class App : Application {
+    }
+}
