@@ -15,14 +15,29 @@ namespace Calleren.Tasks.Control
             InitializeComponent();
         }
 
+        private int value_;
+
+        /// <summary>
+        /// The number shown in valueText. It has no minimum or maximum.
+        /// </summary>
+        public int Value
+        {
+            get { return value_; }
+            set
+            {
+                value_ = value;
+                valueText.Text = value.ToString();
+            }
+        }
+
         private void buttonUp_Click(object sender, RoutedEventArgs e)
         {
-
+            Value = Value + 1;
         }
 
         private void buttonDown_Click(object sender, RoutedEventArgs e)
         {
-
+            Value = Value - 1;
         }
     }
 }
