@@ -52,8 +52,7 @@ namespace GoogleServer {
 					return;
 				}
 				try {
-					lock (codes)
-						Answer(context);
+					Answer(context);
 				}
 				catch (Exception e) {
 					Console.Error.WriteLine(e);
