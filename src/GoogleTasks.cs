@@ -119,7 +119,7 @@ namespace Calleren.Tasks {
 		private IAuthorizationState GetCachedRefreshToken() {
 			if (string.IsNullOrEmpty(RefreshToken))
 				return null;
-			return new AuthorizationState(Scopes.Split('+')) { RefreshToken = this.RefreshToken };
+			return new AuthorizationState(Scopes.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) { RefreshToken = this.RefreshToken };
 		}
 
 		/// <summary>
@@ -183,7 +183,7 @@ namespace Calleren.Tasks {
 					if (string.IsNullOrEmpty(task.Title))
 						continue;
 
-					resultTasks.Add(new Task(task.Id) { Title = task.Title, Status = task.Status, Due = task.Due == null ? (DateTime?)null : DateTime.Parse(task.Due) });
+					resultTasks.Add(new Task(task.Id) { Title = task.Title, Status = task.Status, Due = task.Due == null ? (DateTime?)null : DateTime.Parse(task.Due, null, System.Globalization.DateTimeStyles.AdjustToUniversal) });
 				}
 				list.Tasks = resultTasks.ToArray();
 				resultTaskLists.Add(list);

@@ -444,13 +444,12 @@ namespace Calleren.Tasks
                 }
             }
 
-            string[] expandedTaskGroups = GetExpandedTaskGroups();
-            // Aggregate throws on an empty sequence, so the join is only done when at least one
-            // group is expanded. When none are expanded, the previously saved value is left
-            // unchanged.
-            if ( (expandedTaskGroups != null) && (expandedTaskGroups.Length > 0) )
+            // While the panel is empty after a failed fetch, the ids that UpdateTasks last read are
+            // saved. When every group is collapsed, an empty string is saved.
+            string[] expandedTaskGroups = (panelTaskList.Children.Count > 0) ? GetExpandedTaskGroups() : expandedTaskGroups_;
+            if (expandedTaskGroups != null)
             {
-                 Properties.Settings.Default.TaskList_ExpandedTaskGroups = expandedTaskGroups.Aggregate((c, n) => c + "," + n);
+                 Properties.Settings.Default.TaskList_ExpandedTaskGroups = string.Join(",", expandedTaskGroups);
             }
         }
 

@@ -7,7 +7,8 @@ using Xunit;
 namespace Calleren.Tasks.Tests {
 	/// <summary>
 	/// GoogleTasks as MainWindow uses it, against the stand-in server of stubs/GoogleServer with the
-	/// sample account, starting from the refresh token that the sample data holds.
+	/// sample account, starting from the refresh token that the sample data holds, for a user west
+	/// of UTC, where a due date turned into local time would fall on the day before.
 	/// </summary>
 	public class GoogleTasksTests : IDisposable {
 		private readonly GoogleServer.Server server;
@@ -23,10 +24,14 @@ namespace Calleren.Tasks.Tests {
 			Environment.SetEnvironmentVariable("GOOGLE_API_ROOT", address);
 			Properties.Settings.Default.GoogleAPI_RefreshToken = "sample-refresh-token";
 			Properties.Settings.Default.GoogleAPI_Scopes = "https://www.googleapis.com/auth/tasks";
+			Environment.SetEnvironmentVariable("TZ", "America/New_York");
+			TimeZoneInfo.ClearCachedData();
 		}
 
 		public void Dispose() {
 			server.Stop();
+			Environment.SetEnvironmentVariable("TZ", null);
+			TimeZoneInfo.ClearCachedData();
 		}
 
 		[Fact]
@@ -39,7 +44,7 @@ namespace Calleren.Tasks.Tests {
 			Assert.Equal("Work", work.Name);
 			Assert.Equal(new[] { "Send the report", "Call the bank" }, work.Tasks.Select(t => t.Title));
 			Assert.Equal(new[] { "needsAction", "completed" }, work.Tasks.Select(t => t.Status));
-			Assert.Equal(new DateTime(2026, 12, 20, 0, 0, 0, DateTimeKind.Utc), work.Tasks[0].Due.Value.ToUniversalTime());
+			Assert.Equal(new DateTime(2026, 12, 20), work.Tasks[0].Due.Value);
 			Assert.Null(work.Tasks[1].Due);
 		}
 
