@@ -279,8 +279,7 @@ namespace Calleren.Tasks
                     // no due date are always shown.
                     if (Properties.Settings.Default.TaskList_ShowDays > 0)
                     {
-                        DateTime? dueDate = task.Due;
-                        if (dueDate != null)
+                        if (task.Due != null)
                         {
                             // Example: with ShowDays 7 and today the 10th at midnight, the cutoff
                             // is the 17th at midnight. A task due on the 17th is kept and one due
